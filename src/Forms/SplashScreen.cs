@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using telmeren.WinForms;
 
 namespace telmeren.Ikelo.Backlight.Forms
 {

@@ -144,7 +144,8 @@ namespace telmeren.Ikelo.Backlight.Core
 			Bitmap bitsTemp1 = new Bitmap(img.Width, img.Height);
 
 			if (bitsBlob != null)
-				Graphics.FromImage(bitsTemp1).DrawImage(bitsBlob, extractBlobF.BlobPosition.X, extractBlobF.BlobPosition.Y);
+				using (Graphics g = Graphics.FromImage(bitsTemp1))
+					g.DrawImage(bitsBlob, extractBlobF.BlobPosition.X, extractBlobF.BlobPosition.Y);
 
 			//<remarks/ date="03.06.2013">
 			//.Dilata la imagen para tal vez mejorar la eficacia de la deteccion de bordes
